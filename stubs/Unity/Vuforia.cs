@@ -20,7 +20,7 @@ namespace Vuforia
 
         public string TrackableName => gameObject.name;
         public Status CurrentStatus { get; private set; } = Status.NO_POSE;
-        public StatusInfo CurrentStatusInfo { get; private set; }
+        public StatusInfo CurrentStatusInfo => StatusInfo.NORMAL;
 
         public void RegisterOnTrackableStatusChanged(Action<StatusChangeResult> callback) => cambios += callback;
 
