@@ -76,23 +76,21 @@ public class ModeloVista : MonoBehaviour
             }
             else if (webData.isDone)
             {
-                byte[] arrByte = webData.downloadHandler.data;
-
-                string dat = Encoding.UTF8.GetString(arrByte);
+                string dat = Encoding.UTF8.GetString(webData.downloadHandler.data);
 
 
                 // JsonUtility fills only fields declared in WpJson. Keys absent from the response
                 // leave those fields at their defaults.
-                WpJson myObject = JsonUtility.FromJson<WpJson>(dat);
+                WpJson pagina = JsonUtility.FromJson<WpJson>(dat);
 
 
-                Debug.Log("id: "+myObject.id);
-                Debug.Log("title: "+myObject.title.rendered);
-                Debug.Log("Content: "+myObject.content.rendered);
+                Debug.Log("id: "+pagina.id);
+                Debug.Log("title: "+pagina.title.rendered);
+                Debug.Log("Content: "+pagina.content.rendered);
 
                 // The title must be an integer string, or Int32.Parse throws. For example, "12"
                 // against version 11 shows the prompt, while "11" does not.
-                if (Int32.Parse(myObject.title.rendered) > version)
+                if (Int32.Parse(pagina.title.rendered) > version)
                 {
                     Debug.Log("Necesito actualizar");
                     // Looked up on each check because this object outlives scene loads.
